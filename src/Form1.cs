@@ -25,6 +25,11 @@ namespace DdtankII_Resource_Downloader
         #region Method
         private void write(string text, Color color)
         {
+            if (richTextBox1.InvokeRequired)
+            {
+                richTextBox1.Invoke(new Action<string, Color>(write), text, color);
+                return;
+            }
             richTextBox1.Select(richTextBox1.Text.Length, 0);
             Font font = new Font("Tahoma", 8, FontStyle.Regular);
             richTextBox1.SelectionFont = font;
@@ -178,7 +183,7 @@ namespace DdtankII_Resource_Downloader
                         if ((reader.GetAttribute("SuitId") == "") || (reader.GetAttribute("SuitId") == null)) SuitId = "0"; else SuitId = reader.GetAttribute("SuitId");
 
                         sql.WriteLine("INSERT [dbo].[Shop_Goods] ([TemplateID], [Name], [Remark], [CategoryID], [Description], [Attack], [Defence], [Agility], [Luck], [Level], [Quality], [Pic], [MaxCount], [NeedSex], [NeedLevel], [CanStrengthen], [CanCompose], [CanDrop], [CanEquip], [CanUse], [CanDelete], [Script], [Data], [Colors], [Property1], [Property2], [Property3], [Property4], [Property5], [Property6], [Property7], [Property8], [Valid], [Count], [AddTime], [BindType], [FusionType], [FusionRate], [FusionNeedRate], [Hole], [RefineryLevel], [ReclaimValue], [ReclaimType], [CanRecycle], [FloorPrice], [SuitId]) VALUES ("+sqlvalue(TemplateID)+", N'"+Name+"', N'', " + CategoryID + ", N'" + Description + "', "+sqlvalue(Attack)+", "+sqlvalue(Defence)+", "+sqlvalue(Agility)+", "+sqlvalue(Luck)+", "+sqlvalue(Level)+", "+sqlvalue(Quality)+", N'"+sqltext(Pic)+"', "+sqlvalue(MaxCount)+", "+sqlvalue(NeedSex)+", "+sqlvalue(NeedLevel)+", "+CanStrengthen+", "+CanCompose+", "+CanDrop+", "+CanEquip+", "+CanUse+", "+CanDelete+", "+sqlvalue(Script)+", N'"+Data+"', "+sqlvalue(Colors)+", "+sqlvalue(Property1)+", "+sqlvalue(Property2)+", "+sqlvalue(Property3)+", "+sqlvalue(Property4)+", "+sqlvalue(Property5)+", "+sqlvalue(Property6)+", "+sqlvalue(Property7)+", "+sqlvalue(Property8)+", 0, 0, CAST(0x0000000000000000 AS DateTime), "+sqlvalue(BindType)+", "+sqlvalue(FusionType)+", "+sqlvalue(FusionRate)+", "+sqlvalue(FusionNeedRate)+", N'"+sqltext(Hole)+"', "+sqlvalue(RefineryLevel)+", "+sqlvalue(ReclaimValue)+", "+sqlvalue(ReclaimType)+", "+sqlvalue(CanRecycle)+", "+sqlvalue(FloorPrice)+", "+sqlvalue(SuitId)+")");
-                        richTextBox1.SelectedText = "Tạo sql: TemplateID: " + TemplateID + " Success !!!\r\n";
+                        richTextBox1.Invoke(new Action(() => richTextBox1.SelectedText = "Tạo sql: TemplateID: " + TemplateID + " Success !!!\r\n"));
                     }
                 }
             }

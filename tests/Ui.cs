@@ -14,6 +14,12 @@ namespace ResourceDownloader.Tests
     // so a timer started before the click answers it from inside its modal loop.
     static class Ui
     {
+        static Ui()
+        {
+            // An exception on the UI thread fails the test instead of opening Mono's exception dialog.
+            Application.SetUnhandledExceptionMode(UnhandledExceptionMode.ThrowException);
+        }
+
         public static Form1 Open()
         {
             var form = new Form1();
