@@ -27,6 +27,7 @@ namespace ResourceDownloader.Tests
             int free = port = ((IPEndPoint)listener.LocalEndpoint).Port;
             listener.Stop();
             Process server = Process.Start(new ProcessStartInfo("python3", "-m http.server " + free + " --bind 127.0.0.1 --directory " + Stubs()) { UseShellExecute = false, RedirectStandardError = true });
+            server.BeginErrorReadLine();
             Ui.WaitFor(() =>
             {
                 try { new TcpClient("127.0.0.1", free).Close(); return true; }
