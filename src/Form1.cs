@@ -66,7 +66,7 @@ namespace DdtankII_Resource_Downloader
         private static string sqlvalue(string value)
         {
             decimal number;
-            if (value == null || value == "NULL" || decimal.TryParse(value, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out number)) return value;
+            if (value == null || value == "NULL" || decimal.TryParse(value, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out number)) return value ?? "NULL";
             return "N'" + value.Replace("'", "''") + "'";
         }
 
@@ -188,6 +188,7 @@ namespace DdtankII_Resource_Downloader
                 }
             }
             sql.Close();
+            reader.Close();
             write("================ Create file: TemplateAlllist.sql Completed !!! ================\r\n",Color.Green);
         }
 
@@ -211,7 +212,6 @@ namespace DdtankII_Resource_Downloader
                     }
                     else
                     {
-                        Control.CheckForIllegalCrossThreadCalls = false;
                         Thread x = new Thread(new ThreadStart(taosql));
                         x.Start();
                     }
@@ -510,7 +510,7 @@ namespace DdtankII_Resource_Downloader
 
         private void getresource()
         {
-            if (txtreslink.Text.IndexOf("http://") == -1)
+            if ((txtreslink.Text.IndexOf("http://") == -1) && (txtreslink.Text.IndexOf("https://") == -1))
             {
                 link = "http://" + txtreslink.Text;
             }
@@ -634,9 +634,12 @@ namespace DdtankII_Resource_Downloader
             }
             write("================ Download completed !!!, "+downloadcount.ToString()+" File, "+skipcount.ToString()+" Skip, "+loi.ToString()+" Error ================\r\n", Color.Green);
             reader.Close();
-            btndownload.Enabled = true;
-            btnopen.Enabled = true;
-            btnsaveto.Enabled = true;
+            this.Invoke(new Action(() =>
+            {
+                btndownload.Enabled = true;
+                btnopen.Enabled = true;
+                btnsaveto.Enabled = true;
+            }));
         }
 
         private void txtdownload_Click(object sender, EventArgs e)
@@ -679,7 +682,6 @@ namespace DdtankII_Resource_Downloader
                                 btndownload.Enabled = false;
                                 btnopen.Enabled = false;
                                 btnsaveto.Enabled = false;
-                                Control.CheckForIllegalCrossThreadCalls = false;
                                 Thread x = new Thread(new ThreadStart(getresource));
                                 x.Start();
                             }

@@ -18,6 +18,8 @@ namespace ResourceDownloader.Tests
         {
             // An exception on the UI thread fails the test instead of opening Mono's exception dialog.
             Application.SetUnhandledExceptionMode(UnhandledExceptionMode.ThrowException);
+            // As under a debugger on Windows: a worker thread that touches a control throws.
+            Control.CheckForIllegalCrossThreadCalls = true;
         }
 
         public static Form1 Open()
