@@ -98,7 +98,7 @@ namespace DdtankII_Resource_Downloader
             this.btndownload.TabIndex = 7;
             this.btndownload.Text = "Download Resource";
             this.btndownload.UseVisualStyleBackColor = true;
-            this.btndownload.Click += new System.EventHandler(this.txtdownload_Click);
+            this.btndownload.Click += new System.EventHandler(this.btndownload_Click);
             // 
             // btncreatesql
             // 

@@ -642,7 +642,7 @@ namespace DdtankII_Resource_Downloader
             }));
         }
 
-        private void txtdownload_Click(object sender, EventArgs e)
+        private void btndownload_Click(object sender, EventArgs e)
         {
             loi = 0;
             downloadcount = 0;
