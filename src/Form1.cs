@@ -292,7 +292,7 @@ namespace DdtankII_Resource_Downloader
             }
         }
         
-        public void loai1(string loai, string sex, string pic)
+        public void equipbysex(string loai, string sex, string pic)
         {
             if (!System.IO.Directory.Exists(txtsavepath.Text + @"\image\equip\" + sex + @"\" + loai + @"\" + pic))
             {
@@ -433,7 +433,7 @@ namespace DdtankII_Resource_Downloader
             }
         }
 
-        public void loai2(string fol, string pic)
+        public void icononly(string fol, string pic)
         {
             if (!System.IO.Directory.Exists(txtsavepath.Text + @"\image\" + fol + @"\" + pic))
                 System.IO.Directory.CreateDirectory(txtsavepath.Text + @"\image\" + fol + @"\" + pic);
@@ -542,91 +542,91 @@ namespace DdtankII_Resource_Downloader
                         switch (CategoryID)
                         {
                             case 1:
-                                loai1("head", sex, Pic);
+                                equipbysex("head", sex, Pic);
                                 break;
                             case 2:
-                                loai1("glass", sex, Pic);
+                                equipbysex("glass", sex, Pic);
                                 break;
                             case 3:
                                 hair(sex, Pic);
                                 break;
                             case 4:
-                                loai1("eff", sex, Pic);
+                                equipbysex("eff", sex, Pic);
                                 break;
                             case 5:
-                                loai1("cloth", sex, Pic);
+                                equipbysex("cloth", sex, Pic);
                                 break;
                             case 6:
-                                loai1("face", sex, Pic);
+                                equipbysex("face", sex, Pic);
                                 break;
                             case 7:
                                 arm(Pic);
                                 break;
                             case 8:
-                                loai2("equip/armlet", Pic);
+                                icononly("equip/armlet", Pic);
                                 break;
                             case 9:
-                                loai2("equip/ring", Pic);
+                                icononly("equip/ring", Pic);
                                 break;
                             case 11:
-                                loai2("unfrightprop", Pic);
+                                icononly("unfrightprop", Pic);
                                 break;
                             case 12:
-                                loai2("task", Pic);
+                                icononly("task", Pic);
                                 break;
                             case 13:
                                 suits(Pic);
                                 break;
                             case 14:
-                                loai2("equip/necklace", Pic);
+                                icononly("equip/necklace", Pic);
                                 break;
                             case 15:
                                 canh(Pic);
                                 break;
                             case 16:
-                                loai2("specialprop/chatBall", Pic);
+                                icononly("specialprop/chatBall", Pic);
                                 break;
                             case 17:
-                                loai2("equip/offhand", Pic);
+                                icononly("equip/offhand", Pic);
                                 break;
                             case 18:
-                                loai2("cardbox", Pic);
+                                icononly("cardbox", Pic);
                                 break;
                             case 19:
-                                loai2("equip/recover", Pic);
+                                icononly("equip/recover", Pic);
                                 break;
                             case 20:
-                                loai2("unfrightprop", Pic);
+                                icononly("unfrightprop", Pic);
                                 break;
                             case 23:
-                                loai2("unfrightprop", Pic);
+                                icononly("unfrightprop", Pic);
                                 break;
                             case 25:
-                                loai2("gift", Pic);
+                                icononly("gift", Pic);
                                 break;
                             case 27:
                                 arm(Pic);
                                 break;
                             case 30:
-                                loai2("unfrightprop", Pic);
+                                icononly("unfrightprop", Pic);
                                 break;
                             case 31:
-                                loai2("equip/offhand", Pic);
+                                icononly("equip/offhand", Pic);
                                 break;
                             case 32:
-                                loai2("unfrightprop", Pic);
+                                icononly("unfrightprop", Pic);
                                 break;
                             case 33:
-                                loai2("farm/Fertilizer", Pic);
+                                icononly("farm/Fertilizer", Pic);
                                 break;
                             case 34:
-                                loai2("unfrightprop", Pic);
+                                icononly("unfrightprop", Pic);
                                 break;
                             case 35:
-                                loai2("unfrightprop", Pic);
+                                icononly("unfrightprop", Pic);
                                 break;
                             case 36:
-                                loai2("unfrightprop", Pic);
+                                icononly("unfrightprop", Pic);
                                 break;
                         }
                     }
