@@ -77,9 +77,9 @@ namespace DdtankII_Resource_Downloader
 
         public void writeerrorlogs(string error)
         {
-            System.IO.StreamWriter ERROR = System.IO.File.AppendText(Application.StartupPath + @"\ErrorLogs.txt");
-            ERROR.WriteLine(error);
-            ERROR.Close();
+            System.IO.StreamWriter errorlogs = System.IO.File.AppendText(Application.StartupPath + @"\ErrorLogs.txt");
+            errorlogs.WriteLine(error);
+            errorlogs.Close();
         }
 
         private void taosql()
@@ -252,22 +252,22 @@ namespace DdtankII_Resource_Downloader
         public void suits(string pic)
         {
             if (!System.IO.Directory.Exists(txtsavepath.Text + @"\image\equip\f\suits\" + pic)) System.IO.Directory.CreateDirectory(txtsavepath.Text + @"\image\equip\f\suits\" + pic + @"\1");
-            String[] link1 = { "/icon_1.png", "/1/game.png", "/1/game1.png", "/1/show.png" };
-            String[] link2 = { @"\icon_1.png", @"\1\game.png", @"\1\game1.png", @"\1\show.png" };
+            String[] urlpaths = { "/icon_1.png", "/1/game.png", "/1/game1.png", "/1/show.png" };
+            String[] filepaths = { @"\icon_1.png", @"\1\game.png", @"\1\game1.png", @"\1\show.png" };
             using (var client = new WebClient())
             {
                 for (int i = 0; i <= 3; i++)
                 {
                     try
                     {
-                        Uri lin = new Uri(link+@"/image/equip/f/suits/" + pic + link1[i]);
-                        if (!System.IO.File.Exists(txtsavepath.Text + @"\image\equip\f\suits\" + pic + link2[i]))
+                        Uri uri = new Uri(link+@"/image/equip/f/suits/" + pic + urlpaths[i]);
+                        if (!System.IO.File.Exists(txtsavepath.Text + @"\image\equip\f\suits\" + pic + filepaths[i]))
                         {
-                            write("Download: " + link + @"/image/equip/f/suits/" + pic + link1[i], Color.Black);
-                            var req = (HttpWebRequest)WebRequest.Create(lin);
+                            write("Download: " + link + @"/image/equip/f/suits/" + pic + urlpaths[i], Color.Black);
+                            var req = (HttpWebRequest)WebRequest.Create(uri);
                             var response = (HttpWebResponse)req.GetResponse();
                             response.Close();
-                            client.DownloadFile(link + @"/image/equip/f/suits/" + pic + link1[i], txtsavepath.Text + @"\image\equip\f\suits\" + pic + link2[i]);
+                            client.DownloadFile(link + @"/image/equip/f/suits/" + pic + urlpaths[i], txtsavepath.Text + @"\image\equip\f\suits\" + pic + filepaths[i]);
                             write(" Success !!!\r\n", Color.Black);
                             downloadcount++;
                         }
@@ -281,7 +281,7 @@ namespace DdtankII_Resource_Downloader
                         loi++;
                         write(" Fail !!!\r\n", Color.Red);
                         write("Error: " + error.Message + "\r\n", Color.Red);
-                        writeerrorlogs("Download: " + link + @"/image/equip/f/suits/" + pic + link1[i] + " Fail !!!\nError: " + error.Message);
+                        writeerrorlogs("Download: " + link + @"/image/equip/f/suits/" + pic + urlpaths[i] + " Fail !!!\nError: " + error.Message);
                     }
                 }
                 if (!System.IO.Directory.Exists(txtsavepath.Text + @"\image\equip\m\suits\" + pic))
@@ -308,22 +308,22 @@ namespace DdtankII_Resource_Downloader
                 }
                 i = 6;
             }
-            String[] link1 = { "/icon_1.png", "/1/game.png", "/1/show.png", "/2/game.png", "/2/show.png", "/3/game.png", "/3/show.png" };
-            String[] link2 = { @"\icon_1.png", @"\1\game.png", @"\1\show.png", @"\2\game.png", @"\2\show.png", @"\3\game.png", @"\3\show.png" };
+            String[] urlpaths = { "/icon_1.png", "/1/game.png", "/1/show.png", "/2/game.png", "/2/show.png", "/3/game.png", "/3/show.png" };
+            String[] filepaths = { @"\icon_1.png", @"\1\game.png", @"\1\show.png", @"\2\game.png", @"\2\show.png", @"\3\game.png", @"\3\show.png" };
             using (var client = new WebClient())
             {
                 for (int j = 0; j <= i; j++)
                 {
                     try
                     {
-                        Uri lin = new Uri(link+@"/image/equip/" + sex + "/" + loai + "/" + pic + link1[j]);
-                        if (!System.IO.File.Exists(txtsavepath.Text + @"\image\equip\" + sex + @"\" + loai + @"\" + pic + link2[j]))
+                        Uri uri = new Uri(link+@"/image/equip/" + sex + "/" + loai + "/" + pic + urlpaths[j]);
+                        if (!System.IO.File.Exists(txtsavepath.Text + @"\image\equip\" + sex + @"\" + loai + @"\" + pic + filepaths[j]))
                         {
-                            write("Download: " + link + @"/image/equip/" + sex + "/" + loai + "/" + pic + link1[j], Color.Black);
-                            var req = (HttpWebRequest)WebRequest.Create(lin);
+                            write("Download: " + link + @"/image/equip/" + sex + "/" + loai + "/" + pic + urlpaths[j], Color.Black);
+                            var req = (HttpWebRequest)WebRequest.Create(uri);
                             var response = (HttpWebResponse)req.GetResponse();
                             response.Close();
-                            client.DownloadFile(link + @"/image/equip/" + sex + "/" + loai + "/" + pic + link1[j], txtsavepath.Text + @"\image\equip\" + sex + @"\" + loai + @"\" + pic + link2[j]);
+                            client.DownloadFile(link + @"/image/equip/" + sex + "/" + loai + "/" + pic + urlpaths[j], txtsavepath.Text + @"\image\equip\" + sex + @"\" + loai + @"\" + pic + filepaths[j]);
                             write(" Success !!!\r\n", Color.Black);
                             downloadcount++;
                         }
@@ -338,7 +338,7 @@ namespace DdtankII_Resource_Downloader
                         loi++;
                         write(" Fail !!!\r\n", Color.Red);
                         write("Error: " + error.Message + "\r\n", Color.Red);
-                        writeerrorlogs("Download: " + link + @"/image/equip/" + sex + "/" + loai + "/" + pic + link1[j] + " Fail !!!\nError: " + error.Message);
+                        writeerrorlogs("Download: " + link + @"/image/equip/" + sex + "/" + loai + "/" + pic + urlpaths[j] + " Fail !!!\nError: " + error.Message);
                     }
                 }
             }
@@ -353,22 +353,22 @@ namespace DdtankII_Resource_Downloader
                 System.IO.Directory.CreateDirectory(txtsavepath.Text + @"\image\equip\" + sex + @"\hair\" + pic + @"\2\A");
                 System.IO.Directory.CreateDirectory(txtsavepath.Text + @"\image\equip\" + sex + @"\hair\" + pic + @"\2\B");
             }
-            String[] link1 = { "/icon_1.png", "/1/A/game.png", "/1/A/show.png", "/1/B/game.png", "/1/B/show.png", "/2/A/game.png", "/2/A/show.png", "/2/B/game.png", "/2/B/show.png" };
-            String[] link2 = { @"\icon_1.png", @"\1\A\game.png", @"\1\A\show.png", @"\1\B\game.png", @"\1\B\show.png", @"\2\A\game.png", @"\2\A\show.png", @"\2\B\game.png", @"\2\B\show.png" };
+            String[] urlpaths = { "/icon_1.png", "/1/A/game.png", "/1/A/show.png", "/1/B/game.png", "/1/B/show.png", "/2/A/game.png", "/2/A/show.png", "/2/B/game.png", "/2/B/show.png" };
+            String[] filepaths = { @"\icon_1.png", @"\1\A\game.png", @"\1\A\show.png", @"\1\B\game.png", @"\1\B\show.png", @"\2\A\game.png", @"\2\A\show.png", @"\2\B\game.png", @"\2\B\show.png" };
             using (var client = new WebClient())
             {
                 for (int j = 0; j <= 8; j++)
                 {
                     try
                     {
-                        Uri lin = new Uri(link+@"/image/equip/" + sex + "/hair/" + pic + link1[j]);
-                        if (!System.IO.File.Exists(txtsavepath.Text + @"\image\equip\" + sex + @"\hair\" + pic + link2[j]))
+                        Uri uri = new Uri(link+@"/image/equip/" + sex + "/hair/" + pic + urlpaths[j]);
+                        if (!System.IO.File.Exists(txtsavepath.Text + @"\image\equip\" + sex + @"\hair\" + pic + filepaths[j]))
                         {
-                            write("Download: " + link + @"/image/equip/" + sex + "/hair/" + pic + link1[j], Color.Black);
-                            var req = (HttpWebRequest)WebRequest.Create(lin);
+                            write("Download: " + link + @"/image/equip/" + sex + "/hair/" + pic + urlpaths[j], Color.Black);
+                            var req = (HttpWebRequest)WebRequest.Create(uri);
                             var response = (HttpWebResponse)req.GetResponse();
                             response.Close();
-                            client.DownloadFile(link + @"/image/equip/" + sex + "/hair/" + pic + link1[j], txtsavepath.Text + @"\image\equip\" + sex + @"\hair\" + pic + link2[j]);
+                            client.DownloadFile(link + @"/image/equip/" + sex + "/hair/" + pic + urlpaths[j], txtsavepath.Text + @"\image\equip\" + sex + @"\hair\" + pic + filepaths[j]);
                             write(" Success !!!\r\n", Color.Black);
                             downloadcount++;
                         }
@@ -383,7 +383,7 @@ namespace DdtankII_Resource_Downloader
                         loi++;
                         write(" Fail !!!\r\n", Color.Red);
                         write("Error: " + error.Message + "\r\n", Color.Red);
-                        writeerrorlogs("Download: " + link + @"/image/equip/" + sex + "/hair/" + pic + link1[j] + " Fail !!!\nError: " + error.Message);
+                        writeerrorlogs("Download: " + link + @"/image/equip/" + sex + "/hair/" + pic + urlpaths[j] + " Fail !!!\nError: " + error.Message);
                     }
                 }
             }
@@ -397,22 +397,22 @@ namespace DdtankII_Resource_Downloader
                 System.IO.Directory.CreateDirectory(txtsavepath.Text + @"\image\arm\" + pic + @"\1\1");
             }
 
-            String[] link1 = { "/00.png", "/1/icon.png", "/1/0/game.png", "/1/0/show.png", "/1/1/game.png" };
-            String[] link2 = { @"\00.png", @"\1\icon.png", @"\1\0\game.png", @"\1\0\show.png", @"\1\1\game.png" };
+            String[] urlpaths = { "/00.png", "/1/icon.png", "/1/0/game.png", "/1/0/show.png", "/1/1/game.png" };
+            String[] filepaths = { @"\00.png", @"\1\icon.png", @"\1\0\game.png", @"\1\0\show.png", @"\1\1\game.png" };
             using (var client = new WebClient())
             {
                 for (int j = 0; j <= 4; j++)
                 {
                     try
                     {
-                        Uri lin = new Uri(link+@"/image/arm/" + pic + link1[j]);
-                        if (!System.IO.File.Exists(txtsavepath.Text + @"\image\arm\" + pic + link2[j]))
+                        Uri uri = new Uri(link+@"/image/arm/" + pic + urlpaths[j]);
+                        if (!System.IO.File.Exists(txtsavepath.Text + @"\image\arm\" + pic + filepaths[j]))
                         {
-                            write("Download: " + link + @"/image/arm/" + pic + link1[j], Color.Black);
-                            var req = (HttpWebRequest)WebRequest.Create(lin);
+                            write("Download: " + link + @"/image/arm/" + pic + urlpaths[j], Color.Black);
+                            var req = (HttpWebRequest)WebRequest.Create(uri);
                             var response = (HttpWebResponse)req.GetResponse();
                             response.Close();
-                            client.DownloadFile(link + @"/image/arm/" + pic + link1[j], txtsavepath.Text + @"\image\arm\" + pic + link2[j]);
+                            client.DownloadFile(link + @"/image/arm/" + pic + urlpaths[j], txtsavepath.Text + @"\image\arm\" + pic + filepaths[j]);
                             write(" Success !!!\r\n", Color.Black);
                             downloadcount++;
                         }
@@ -427,7 +427,7 @@ namespace DdtankII_Resource_Downloader
                         loi++;
                         write(" Fail !!!\r\n", Color.Red);
                         write("Error: " + error.Message + "\r\n", Color.Red);
-                        writeerrorlogs("Download: " + link + @"/image/arm/" + pic + link1[j] + " Fail !!!\nError: " + error.Message);
+                        writeerrorlogs("Download: " + link + @"/image/arm/" + pic + urlpaths[j] + " Fail !!!\nError: " + error.Message);
                     }
                 }
             }
@@ -441,12 +441,12 @@ namespace DdtankII_Resource_Downloader
             {
                 try
                 {
-                    Uri lin = new Uri(link+@"/image/" + fol + "/" + pic + "/icon.png");
+                    Uri uri = new Uri(link+@"/image/" + fol + "/" + pic + "/icon.png");
                     string fol2 = fol.Replace("/", "\\");
                     if (!System.IO.File.Exists(txtsavepath.Text + @"\image\" + fol2 + @"\" + pic + @"\icon.png"))
                     {
                         write("Download: " + link + @"/image/" + fol + "/" + pic + "/icon.png", Color.Black);
-                        var req = (HttpWebRequest)WebRequest.Create(lin);
+                        var req = (HttpWebRequest)WebRequest.Create(uri);
                         var response = (HttpWebResponse)req.GetResponse();
                         response.Close();
                         client.DownloadFile(link + @"/image/" + fol + "/" + pic + "/icon.png", txtsavepath.Text + @"\image\" + fol2 + @"\" + pic + @"\icon.png");
@@ -475,20 +475,20 @@ namespace DdtankII_Resource_Downloader
                 System.IO.Directory.CreateDirectory(txtsavepath.Text + @"//image//equip//wing//" + pic);
             using (var client = new WebClient())
             {
-                String[] link1 = { "/icon.png", "/wings.swf", "/wings.fla" };
-                String[] link2 = { @"//icon.png", @"//wings.swf", @"//wings.fla" };
+                String[] urlpaths = { "/icon.png", "/wings.swf", "/wings.fla" };
+                String[] filepaths = { @"//icon.png", @"//wings.swf", @"//wings.fla" };
                 for (int i = 0; i <= 2; i++)
                 {
                     try
                     {
-                        Uri lin = new Uri(link+@"/image/equip/wing/" + pic + link1[i]);
-                        if (!System.IO.File.Exists(txtsavepath.Text + @"//image//equip//wing//" + pic + link2[i]))
+                        Uri uri = new Uri(link+@"/image/equip/wing/" + pic + urlpaths[i]);
+                        if (!System.IO.File.Exists(txtsavepath.Text + @"//image//equip//wing//" + pic + filepaths[i]))
                         {
-                            write("Download: " + link + @"/image/equip/wing/" + pic + link1[i], Color.Black);
-                            var req = (HttpWebRequest)WebRequest.Create(lin);
+                            write("Download: " + link + @"/image/equip/wing/" + pic + urlpaths[i], Color.Black);
+                            var req = (HttpWebRequest)WebRequest.Create(uri);
                             var response = (HttpWebResponse)req.GetResponse();
                             response.Close();
-                            client.DownloadFile(link + @"/image/equip/wing/" + pic + link1[i], txtsavepath.Text + @"//image//equip//wing//" + pic + link2[i]);
+                            client.DownloadFile(link + @"/image/equip/wing/" + pic + urlpaths[i], txtsavepath.Text + @"//image//equip//wing//" + pic + filepaths[i]);
                             write(" Success !!!\r\n", Color.Black);
                             downloadcount++;
                         }
@@ -502,7 +502,7 @@ namespace DdtankII_Resource_Downloader
                         loi++;
                         write(" Fail !!!\r\n", Color.Red);
                         write("Error: " + error.Message + "\r\n", Color.Red);
-                        writeerrorlogs("Download: " + link + @"/image/equip/wing/" + pic + link1[i] + " Fail !!!\nError: " + error.Message);
+                        writeerrorlogs("Download: " + link + @"/image/equip/wing/" + pic + urlpaths[i] + " Fail !!!\nError: " + error.Message);
                     }
                 }
             }
