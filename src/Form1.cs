@@ -264,8 +264,8 @@ namespace DdtankII_Resource_Downloader
                         if (!System.IO.File.Exists(txtsavepath.Text + @"\image\equip\f\suits\" + pic + filepaths[i]))
                         {
                             write("Download: " + link + @"/image/equip/f/suits/" + pic + urlpaths[i], Color.Black);
-                            var req = (HttpWebRequest)WebRequest.Create(uri);
-                            var response = (HttpWebResponse)req.GetResponse();
+                            var req = WebRequest.Create(uri);
+                            var response = req.GetResponse();
                             response.Close();
                             client.DownloadFile(link + @"/image/equip/f/suits/" + pic + urlpaths[i], txtsavepath.Text + @"\image\equip\f\suits\" + pic + filepaths[i]);
                             write(" Success !!!\r\n", Color.Black);
@@ -320,8 +320,8 @@ namespace DdtankII_Resource_Downloader
                         if (!System.IO.File.Exists(txtsavepath.Text + @"\image\equip\" + sex + @"\" + loai + @"\" + pic + filepaths[j]))
                         {
                             write("Download: " + link + @"/image/equip/" + sex + "/" + loai + "/" + pic + urlpaths[j], Color.Black);
-                            var req = (HttpWebRequest)WebRequest.Create(uri);
-                            var response = (HttpWebResponse)req.GetResponse();
+                            var req = WebRequest.Create(uri);
+                            var response = req.GetResponse();
                             response.Close();
                             client.DownloadFile(link + @"/image/equip/" + sex + "/" + loai + "/" + pic + urlpaths[j], txtsavepath.Text + @"\image\equip\" + sex + @"\" + loai + @"\" + pic + filepaths[j]);
                             write(" Success !!!\r\n", Color.Black);
@@ -365,8 +365,8 @@ namespace DdtankII_Resource_Downloader
                         if (!System.IO.File.Exists(txtsavepath.Text + @"\image\equip\" + sex + @"\hair\" + pic + filepaths[j]))
                         {
                             write("Download: " + link + @"/image/equip/" + sex + "/hair/" + pic + urlpaths[j], Color.Black);
-                            var req = (HttpWebRequest)WebRequest.Create(uri);
-                            var response = (HttpWebResponse)req.GetResponse();
+                            var req = WebRequest.Create(uri);
+                            var response = req.GetResponse();
                             response.Close();
                             client.DownloadFile(link + @"/image/equip/" + sex + "/hair/" + pic + urlpaths[j], txtsavepath.Text + @"\image\equip\" + sex + @"\hair\" + pic + filepaths[j]);
                             write(" Success !!!\r\n", Color.Black);
@@ -409,8 +409,8 @@ namespace DdtankII_Resource_Downloader
                         if (!System.IO.File.Exists(txtsavepath.Text + @"\image\arm\" + pic + filepaths[j]))
                         {
                             write("Download: " + link + @"/image/arm/" + pic + urlpaths[j], Color.Black);
-                            var req = (HttpWebRequest)WebRequest.Create(uri);
-                            var response = (HttpWebResponse)req.GetResponse();
+                            var req = WebRequest.Create(uri);
+                            var response = req.GetResponse();
                             response.Close();
                             client.DownloadFile(link + @"/image/arm/" + pic + urlpaths[j], txtsavepath.Text + @"\image\arm\" + pic + filepaths[j]);
                             write(" Success !!!\r\n", Color.Black);
@@ -446,8 +446,8 @@ namespace DdtankII_Resource_Downloader
                     if (!System.IO.File.Exists(txtsavepath.Text + @"\image\" + fol2 + @"\" + pic + @"\icon.png"))
                     {
                         write("Download: " + link + @"/image/" + fol + "/" + pic + "/icon.png", Color.Black);
-                        var req = (HttpWebRequest)WebRequest.Create(uri);
-                        var response = (HttpWebResponse)req.GetResponse();
+                        var req = WebRequest.Create(uri);
+                        var response = req.GetResponse();
                         response.Close();
                         client.DownloadFile(link + @"/image/" + fol + "/" + pic + "/icon.png", txtsavepath.Text + @"\image\" + fol2 + @"\" + pic + @"\icon.png");
                         write(" Success !!!\r\n", Color.Black);
@@ -485,8 +485,8 @@ namespace DdtankII_Resource_Downloader
                         if (!System.IO.File.Exists(txtsavepath.Text + @"//image//equip//wing//" + pic + filepaths[i]))
                         {
                             write("Download: " + link + @"/image/equip/wing/" + pic + urlpaths[i], Color.Black);
-                            var req = (HttpWebRequest)WebRequest.Create(uri);
-                            var response = (HttpWebResponse)req.GetResponse();
+                            var req = WebRequest.Create(uri);
+                            var response = req.GetResponse();
                             response.Close();
                             client.DownloadFile(link + @"/image/equip/wing/" + pic + urlpaths[i], txtsavepath.Text + @"//image//equip//wing//" + pic + filepaths[i]);
                             write(" Success !!!\r\n", Color.Black);
