@@ -31,8 +31,7 @@ namespace DdtankII_Resource_Downloader
                 return;
             }
             richTextBox1.Select(richTextBox1.Text.Length, 0);
-            Font font = new Font("Tahoma", 8, FontStyle.Regular);
-            richTextBox1.SelectionFont = font;
+            richTextBox1.SelectionFont = new Font("Tahoma", 8, FontStyle.Regular);
             richTextBox1.SelectionColor = color;
             richTextBox1.SelectedText = text;
         }
@@ -46,8 +45,7 @@ namespace DdtankII_Resource_Downloader
             String text = System.IO.File.ReadAllText(txtopenpath.Text);
             if(text.IndexOf("<ItemTemplate>")==-1)
             {
-                Font font = new Font("Tahoma", 8, FontStyle.Regular);
-                richTextBox1.SelectionFont = font;
+                richTextBox1.SelectionFont = new Font("Tahoma", 8, FontStyle.Regular);
                 richTextBox1.SelectionColor = Color.Red;
                 richTextBox1.SelectedText = "Error: Phân tích file "+txtopenpath.Text+" Fail !!!\r\n";
             }
